@@ -1,0 +1,25 @@
+using System;
+using System.Linq;
+
+namespace CancelPlugin.App.Wpf.Extension
+{
+    /// <summary>
+    /// Класс расширения для строки.
+    /// </summary>
+    public static class StringExtension
+    {
+        /// <summary>
+        /// Проверить наличие слова в массиве.
+        /// </summary>
+        /// <param name="origenArrayStr">Разделяемый массив;</param>
+        /// <param name="charSplit">Разделяющий символ;</param>
+        /// <param name="containsStr">Проверяемое слово.</param>
+        /// <returns>true - найдено / false - не найдено.</returns>
+        public static bool Contains(this string origenArrayStr, char charSplit, string containsStr)
+        {
+            if (string.IsNullOrEmpty(origenArrayStr) || string.IsNullOrEmpty(containsStr)) return false;
+            var split = origenArrayStr.ToLower().Split(charSplit).ToList();
+            return split.Contains(containsStr.ToLower());
+        }
+    }
+}
