@@ -2,7 +2,6 @@ using Autofac;
 using CancelPlugin.App.Wpf.Interface;
 using CancelPlugin.App.Wpf.Model;
 using DynamicData;
-using MahApps.Metro.Controls.Dialogs;
 using Plugin;
 using Plugin.Extension;
 using Resto.Front.Api.Data.View;
