@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using CancelPlugin.App.Wpf.Model;
+using Xunit;
+
+namespace CancelPlugin.Tests
+{
+    public class SettingsTests
+    {
+        [Fact]
+        public void SavedSettingsAreLoadedByNewModel()
+        {
+            var model = new WidgetSettingsModel(Host.Front);
+            PluginSettingsDto pushed = null;
+            model.PluginSettingSubject.Subscribe(s => pushed = s);
+            var settings = new PluginSettingsDto { MinutesToChangeStatus = 7, YandexEatSource = "yandex;eda", IsEnableSoundNotification = true };
+
+            Assert.True(model.Save(settings));
+
+            Assert.Same(settings, pushed);
+            var loaded = new WidgetSettingsModel(Host.Front).GetSetting();
+            Assert.Equal(7, loaded.MinutesToChangeStatus);
+            Assert.Equal("yandex;eda", loaded.YandexEatSource);
+            Assert.True(loaded.IsEnableSoundNotification);
+            Assert.Equal(15, loaded.StepTimeTransferDelivery);
+        }
+
+        [Fact]
+        public void FailedSaveReturnsFalseAndKeepsSettings()
+        {
+            var configs = Host.Front.ConfigsDirectory;
+            Host.Front.ConfigsDirectory = Path.Combine(configs, "missing");
+            try
+            {
+                var model = new WidgetSettingsModel(Host.Front);
+                var before = model.GetSetting();
+
+                Assert.False(model.Save(new PluginSettingsDto { MinutesToChangeStatus = 1 }));
+
+                Assert.Same(before, model.GetSetting());
+            }
+            finally
+            {
+                Host.Front.ConfigsDirectory = configs;
+            }
+        }
+    }
+}
