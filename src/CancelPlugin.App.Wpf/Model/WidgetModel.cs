@@ -187,6 +187,8 @@ namespace CancelPlugin.App.Wpf.Model
                 {
                     foreach (var order in OrderList.Items.Where(q => q.Status != DeliveryOrderStatus.Overdue))
                     {
+                        var status = order.Status;
+
                         var update = order.Duration.Add(TimeSpan.FromSeconds(-10));
 
                         order.Duration = update.Ticks > 0 ? update : TimeSpan.Zero;
@@ -200,6 +202,15 @@ namespace CancelPlugin.App.Wpf.Model
                         // Перевод заказа в нормальный статус, пока с момента создания прошло меньше установленного времени.
                         if (DateTime.Now - order.CreateTimeOrder < TimeSpan.FromMinutes(Settings.MinutesToChangeStatus))
                             order.ChangeStyleNormalOrderCard();
+
+                        if (Settings.IsEnableSoundNotification && order.Status != status)
+                        {
+                            if (order.Status == DeliveryOrderStatus.Pending)
+                                SoundNotificationHelper.Pending();
+
+                            if (order.Status == DeliveryOrderStatus.Overdue)
+                                SoundNotificationHelper.Overdue();
+                        }
 
                         RxOrderHelper.UpdateOrderModel.OnNext(order);
                     }
@@ -239,6 +250,9 @@ namespace CancelPlugin.App.Wpf.Model
                         var model = deliveryOrder.GetOrderCard(Settings);
 
                         OrderList.Add(model);
+
+                        if (Settings.IsEnableSoundNotification)
+                            SoundNotificationHelper.New();
 
                         PluginContext.Logger.Information("Был создан новый заказ № {OrderNumber}", model.OrderNumber);
                     }
