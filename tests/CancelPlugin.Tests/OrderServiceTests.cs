@@ -8,25 +8,24 @@ namespace CancelPlugin.Tests
     public class OrderServiceTests
     {
         [Fact]
-        public void CauseListHoldsHostCausesAndAddsMissingOnesAsVirtual()
+        public void CauseListHoldsHostCausesAddsMissingOnesAsVirtualAndHidesPostponement()
         {
-            var hostCause = Host.Front.CancelCauses[0];
+            var hostCauses = Host.Front.CancelCauses;
             PluginContext.OrderService.CauseListConnect().Bind(out var causes).Subscribe();
 
-            Assert.Equal(new[] { "Клиент отказался", "Блюда нет", "Перенос времени доставки" }, causes.Select(q => q.Name));
-            var own = causes[0];
-            Assert.True(own.IsVisible);
-            Assert.False(own.IsVirtual);
-            Assert.Equal(hostCause.Id, own.Id);
+            Assert.Equal(new[] { "Клиент отказался", "Перенос времени доставки", "Блюда нет" }, causes.Select(q => q.Name));
+            Assert.True(causes[0].IsVisible);
+            Assert.False(causes[0].IsVirtual);
+
+            var transfer = PluginContext.OrderService.GetCancelCause("Перенос времени доставки");
+            Assert.False(transfer.IsVisible);
+            Assert.False(transfer.IsVirtual);
+            Assert.Equal(hostCauses[1].Id, transfer.Id);
 
             var noDish = PluginContext.OrderService.GetCancelCause("Блюда нет");
             Assert.True(noDish.IsVisible);
             Assert.True(noDish.IsVirtual);
-            Assert.Equal(hostCause.Id, noDish.Id);
-
-            var transfer = PluginContext.OrderService.GetCancelCause("Перенос времени доставки");
-            Assert.False(transfer.IsVisible);
-            Assert.True(transfer.IsVirtual);
+            Assert.Equal(hostCauses[0].Id, noDish.Id);
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using Autofac;
+using CancelPlugin.App.Wpf.Interface;
 using CancelPlugin.App.Wpf.Model;
+using Plugin.Extension;
 using Xunit;
 
 namespace CancelPlugin.Tests
@@ -13,7 +16,7 @@ namespace CancelPlugin.Tests
             var model = new WidgetSettingsModel(Host.Front);
             PluginSettingsDto pushed = null;
             model.PluginSettingSubject.Subscribe(s => pushed = s);
-            var settings = new PluginSettingsDto { MinutesToChangeStatus = 7, YandexEatSource = "yandex;eda", IsEnableSoundNotification = true };
+            var settings = new PluginSettingsDto { MinutesToChangeStatus = 7, YandexEatSource = "yandex;eda" };
 
             Assert.True(model.Save(settings));
 
@@ -21,7 +24,6 @@ namespace CancelPlugin.Tests
             var loaded = new WidgetSettingsModel(Host.Front).GetSetting();
             Assert.Equal(7, loaded.MinutesToChangeStatus);
             Assert.Equal("yandex;eda", loaded.YandexEatSource);
-            Assert.True(loaded.IsEnableSoundNotification);
             Assert.Equal(15, loaded.StepTimeTransferDelivery);
         }
 
@@ -43,6 +45,26 @@ namespace CancelPlugin.Tests
             {
                 Host.Front.ConfigsDirectory = configs;
             }
+        }
+
+        [Fact]
+        public void SavedStepReachesCardsOfThatTypeOnly()
+        {
+            var settings = ServiceProvider.Container.Resolve<IWidgetSettingsModel>();
+            var delivery = Host.Card(Host.Bill);
+            var preorder = Host.Card(Host.Fresh);
+
+            settings.Save(new PluginSettingsDto { StepTimeTransferDelivery = 25 });
+
+            Assert.Equal(25, delivery.StepTimeTransfer);
+            Assert.Equal(15, preorder.StepTimeTransfer);
+
+            settings.Save(new PluginSettingsDto { StepTimeTransferPreorder = 5 });
+
+            Assert.Equal(15, delivery.StepTimeTransfer);
+            Assert.Equal(5, preorder.StepTimeTransfer);
+
+            settings.Save(new PluginSettingsDto());
         }
     }
 }
