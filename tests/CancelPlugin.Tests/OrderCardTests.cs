@@ -21,6 +21,7 @@ namespace CancelPlugin.Tests
             var overdue = Host.Order(1, 11, -1).GetOrderCard(settings);
             Assert.Equal(DeliveryOrderStatus.Overdue, overdue.Status);
             Assert.Equal(TimeSpan.Zero, overdue.Duration);
+            Assert.Equal(DeliveryOrderStatus.Overdue, Host.Order(1, 1, -1).GetOrderCard(settings).Status);
         }
 
         [Fact]

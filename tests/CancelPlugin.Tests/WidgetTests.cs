@@ -55,17 +55,20 @@ namespace CancelPlugin.Tests
         {
             var turning = Host.Order(20, 10 - 2.0 / 60, 60);
             var late = Host.Order(21, 20, 5.0 / 60);
+            var youngLate = Host.Order(22, 1, 5.0 / 60);
             Host.Front.AddOrder(turning);
             Host.Front.AddOrder(late);
+            Host.Front.AddOrder(youngLate);
             var turningCard = Host.Open(turning, out _);
             Assert.Equal(DeliveryOrderStatus.New, turningCard.Status);
 
-            Host.WaitUntil(() => turningCard.Status == DeliveryOrderStatus.Pending && Host.Widget.OverdueOrdersCount == 2, 15);
+            Host.WaitUntil(() => turningCard.Status == DeliveryOrderStatus.Pending && Host.Widget.OverdueOrdersCount == 3, 15);
 
             Assert.True(turningCard.Duration <= TimeSpan.FromMinutes(60) - TimeSpan.FromSeconds(10));
             Assert.Equal(DeliveryOrderStatus.Overdue, Host.Card(late).Status);
             Assert.Equal(TimeSpan.Zero, Host.Card(late).Duration);
-            Host.Close(turning, late);
+            Assert.Equal(DeliveryOrderStatus.Overdue, Host.Card(youngLate).Status);
+            Host.Close(turning, late, youngLate);
         }
     }
 }

@@ -141,7 +141,7 @@ namespace CancelPlugin.App.Wpf.Extension
                 model = model.ChangeStyleWarningOrderCard();
             if (model.Duration == TimeSpan.Zero)
                 model = model.ChangeStyleCriticalOrderCard();
-            if (DateTime.Now - model.CreateTimeOrder < TimeSpan.FromMinutes(settings.MinutesToChangeStatus))
+            if (model.Duration != TimeSpan.Zero && DateTime.Now - model.CreateTimeOrder < TimeSpan.FromMinutes(settings.MinutesToChangeStatus))
                 model = model.ChangeStyleNormalOrderCard();
             
             return model;

@@ -199,8 +199,8 @@ namespace CancelPlugin.App.Wpf.Model
                         if (order.Duration == TimeSpan.Zero)
                             order.ChangeStyleCriticalOrderCard();
 
-                        // Перевод заказа в нормальный статус, пока с момента создания прошло меньше установленного времени.
-                        if (DateTime.Now - order.CreateTimeOrder < TimeSpan.FromMinutes(Settings.MinutesToChangeStatus))
+                        // Перевод заказа в нормальный статус, пока с момента создания прошло меньше установленного времени и время доставки не истекло.
+                        if (order.Duration != TimeSpan.Zero && DateTime.Now - order.CreateTimeOrder < TimeSpan.FromMinutes(Settings.MinutesToChangeStatus))
                             order.ChangeStyleNormalOrderCard();
 
                         if (Settings.IsEnableSoundNotification && order.Status != status)
