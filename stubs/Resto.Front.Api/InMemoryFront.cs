@@ -11,6 +11,7 @@ using Resto.Front.Api.Data.Orders;
 using Resto.Front.Api.Data.Organization;
 using Resto.Front.Api.Data.Security;
 using Resto.Front.Api.Data.View;
+using Resto.Front.Api.Exceptions;
 using Resto.Front.Api.UI;
 
 namespace Resto.Front.Api.InMemory
@@ -103,6 +104,8 @@ namespace Resto.Front.Api.InMemory
         public void CancelNewDelivery(ICredentials credentials, IDeliveryOrder order, IDeliveryCancelCause cause, string comment)
         {
             var deliveryOrder = (DeliveryOrder)order;
+            if (deliveryOrder.DeliveryStatus is not (DeliveryStatus.New or DeliveryStatus.Unconfirmed))
+                throw new CannotCancelNotNewDeliveryException();
             deliveryOrder.Status = OrderStatus.Deleted;
             deliveryOrder.DeliveryStatus = DeliveryStatus.Cancelled;
             deliveryOrder.CancelCause = cause;

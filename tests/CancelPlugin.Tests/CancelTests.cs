@@ -3,6 +3,7 @@ using System.Linq;
 using CancelPlugin.App.Wpf.ViewModel;
 using Newtonsoft.Json;
 using ReactiveUI;
+using Resto.Front.Api.Data.Brd;
 using Resto.Front.Api.Data.Organization;
 using Resto.Front.Api.InMemory;
 using Xunit;
@@ -70,6 +71,22 @@ namespace CancelPlugin.Tests
             WaitRemoved(order);
             Assert.Equal(Host.Front.CancelCauses[0].Id, order.CancelCause.Id);
             Assert.Equal("Нет блюда " + JsonConvert.SerializeObject(new { DishId = new[] { order.Items[1].Id } }), order.CancelComment);
+        }
+
+        [Fact]
+        public void CancelRefusedByHostIsLogged()
+        {
+            var order = Host.Order(33, 1, 60);
+            OpenCauses(order, out var screen).NavigateToCauseCommand.Execute("Клиент отказался");
+            var comment = (CauseCommentViewModel)screen.Router.GetCurrentViewModel();
+            comment.CauseComment = "Клиент не отвечает";
+            comment.CancelOrderCommand.Execute(null);
+            order.DeliveryStatus = DeliveryStatus.Cancelled;
+
+            Host.WaitUntil(() => Host.Log.Any(e => e.MessageTemplate.Text.StartsWith("Ошибка при отмене заказ")), 20);
+
+            Assert.Null(order.CancelComment);
+            Host.Close(order);
         }
 
         private static CauseCancelViewModel OpenCauses(DeliveryOrder order, out CardViewModel screen)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -12,6 +13,8 @@ using ReactiveUI;
 using Resto.Front.Api.Data.Orders;
 using Resto.Front.Api.Data.Organization;
 using Resto.Front.Api.InMemory;
+using Serilog.Core;
+using Serilog.Events;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,6 +27,11 @@ namespace CancelPlugin.Tests
     /// </summary>
     public static class Host
     {
+        /// <summary>
+        /// Записи журнала плагина.
+        /// </summary>
+        public static readonly LogSink Log = new();
+
         public static readonly InMemoryFront Front = new(Directory.CreateTempSubdirectory("cancel-plugin").FullName);
 
         /// <summary>
@@ -47,7 +55,7 @@ namespace CancelPlugin.Tests
             ServiceProvider.AddSingleTone(Resto.Front.Api.PluginContext.Notifications);
             ServiceProvider.AddSingleTone(Resto.Front.Api.PluginContext.Integration);
             ServiceProvider.AddSingleTone(Front.GetCredentials());
-            ServiceProvider.AddSingleTone<Serilog.ILogger>(Serilog.Core.Logger.None);
+            ServiceProvider.AddSingleTone<Serilog.ILogger>(new Serilog.LoggerConfiguration().WriteTo.Sink(Log).CreateLogger());
             ServiceProvider.AddSingleTone<IWidgetSettingsModel, WidgetSettingsModel>();
             ServiceProvider.AddSingleTone<IOrderService, OrderService>();
             PluginContext.Initializing(ServiceProvider.Container);
@@ -99,5 +107,13 @@ namespace CancelPlugin.Tests
                 Front.UpdateOrder(order);
             }
         }
+    }
+
+    /// <summary>
+    /// Журнал плагина в памяти.
+    /// </summary>
+    public class LogSink : ConcurrentQueue<LogEvent>, ILogEventSink
+    {
+        public void Emit(LogEvent logEvent) => Enqueue(logEvent);
     }
 }

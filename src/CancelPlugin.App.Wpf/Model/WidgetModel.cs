@@ -133,12 +133,15 @@ namespace CancelPlugin.App.Wpf.Model
         /// Отмена заказа
         /// </summary>
         /// <param name="causeInfo"></param>
-        private void CancelOrder(ICancelCauseSub causeInfo)
+        private async void CancelOrder(ICancelCauseSub causeInfo)
         {
             if (causeInfo.Screen is null)
                 return;
 
             var order = OrderList.Items.FirstOrDefault(q => q.OrderId == causeInfo.OrderId);
+
+            if (order is null)
+                return;
 
             causeInfo.Screen.Router.Navigate.Execute(new CancelAnimationViewModel(causeInfo.Screen, order.OrderNumber, causeInfo.HeightControl));
 
@@ -154,7 +157,7 @@ namespace CancelPlugin.App.Wpf.Model
                 if (string.IsNullOrEmpty(causeInfo.Comment))
                     causeInfo.Comment = "unknown cause comment";
 
-                Task.Run(() =>
+                await Task.Run(() =>
                 {
                     Thread.Sleep(TimeSpan.FromSeconds(15));
 
