@@ -41,6 +41,8 @@ namespace CancelPlugin.Tests
             var causes = OpenCauses(order, out var screen);
             Assert.Equal(new[] { "Клиент отказался", "Блюда нет" }, causes.DeliveryCancelCauses.Select(q => q.Name));
 
+            ((ReactiveCommand<string, IRoutableViewModel>)causes.NavigateToCauseCommand).Execute("Нет такой причины").Subscribe();
+            Assert.Same(causes, screen.Router.GetCurrentViewModel());
             causes.NavigateToCauseCommand.Execute("Клиент отказался");
             var comment = Assert.IsType<CauseCommentViewModel>(screen.Router.GetCurrentViewModel());
             Assert.False(comment.CancelOrderCommand.CanExecute(null));
@@ -87,6 +89,20 @@ namespace CancelPlugin.Tests
 
             Assert.Null(order.CancelComment);
             Host.Close(order);
+        }
+
+        [Fact]
+        public void OpeningCausesOfOneCardReturnsOtherCardsToTheirOrder()
+        {
+            var cardWithoutOrder = new CardViewModel();
+            Host.Open(Host.Bill, out var other).NavigateToCauseCancelCommand.Execute(300.0);
+            Assert.IsType<CauseCancelViewModel>(other.Router.GetCurrentViewModel());
+
+            Host.Open(Host.Fresh, out var screen).NavigateToCauseCancelCommand.Execute(300.0);
+
+            Assert.IsType<OrderViewModel>(other.Router.GetCurrentViewModel());
+            Assert.IsType<CauseCancelViewModel>(screen.Router.GetCurrentViewModel());
+            Assert.Empty(cardWithoutOrder.Router.NavigationStack);
         }
 
         private static CauseCancelViewModel OpenCauses(DeliveryOrder order, out CardViewModel screen)

@@ -88,7 +88,7 @@ namespace CancelPlugin.App.Wpf.ViewModel
             catch (Exception e)
             {
                 PluginContext.Logger.Warning(e, "При попытке перехода к делаям причины отказа, произошел сбой: {ExMessage}", e.Message);
-                return null;
+                return Observable.Empty<IRoutableViewModel>();
             }
         }
 

@@ -33,7 +33,7 @@ namespace CancelPlugin.App.Wpf.ViewModel
                 });                          
 
             RxOrderHelper.NavigateOrder
-                .Where(q => q != Order.OrderId)
+                .Where(q => q != Order?.OrderId)
                 .Subscribe(id => {
                     PluginContext.Logger.Information("Execute navigate to {Id}", id);
                     if (Router.NavigationStack.Count > 0)
