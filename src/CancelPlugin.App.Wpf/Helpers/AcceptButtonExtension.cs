@@ -122,7 +122,8 @@ namespace CancelPlugin.App.Wpf.Helpers
 
             Loaded += (_, _) =>
             {
-                _dateTime = ExpectedTime;
+                if (_dateTime == default)
+                    _dateTime = ExpectedTime;
 
                 switch (OrderStatus)
                 {
@@ -146,10 +147,10 @@ namespace CancelPlugin.App.Wpf.Helpers
                 }
 
                 Content = TimeTransfer == TimeSpan.Zero 
-                    ? MainButtonText.ToUpper()
-                    : AlterButtonText.ToUpper();
+                    ? MainButtonText?.ToUpper()
+                    : AlterButtonText?.ToUpper();
 
-                AlterContent = ExpectedTime.ToString("HH:mm");
+                AlterContent = _dateTime.Add(TimeTransfer).ToString("HH:mm");
             };
         }
 
@@ -157,7 +158,7 @@ namespace CancelPlugin.App.Wpf.Helpers
         {
             if (o is AcceptButtonExtension btn)
             {
-                btn.MainButtonText = args.NewValue.ToString();
+                btn.MainButtonText = args.NewValue?.ToString();
             }
         }
 
@@ -165,7 +166,7 @@ namespace CancelPlugin.App.Wpf.Helpers
         {
             if (o is AcceptButtonExtension btn)
             {
-                btn.AlterButtonText = args.NewValue.ToString();
+                btn.AlterButtonText = args.NewValue?.ToString();
             }
         }
 
@@ -216,11 +217,12 @@ namespace CancelPlugin.App.Wpf.Helpers
 
             btn.TimeTransfer = (TimeSpan)args.NewValue;
 
-            btn.ExpectedTime = btn._dateTime.Add(btn.TimeTransfer);
+            if (btn._dateTime != default)
+                btn.ExpectedTime = btn._dateTime.Add(btn.TimeTransfer);
 
             if ((TimeSpan)args.NewValue == TimeSpan.Zero)
             {
-                btn.Content = btn.MainButtonText.ToUpper();
+                btn.Content = btn.MainButtonText?.ToUpper();
 
                 if (btn.OrderStatus == DeliveryOrderStatus.New)
                 {
@@ -230,7 +232,7 @@ namespace CancelPlugin.App.Wpf.Helpers
             }
             else
             {
-                btn.Content = btn.AlterButtonText.ToUpper();
+                btn.Content = btn.AlterButtonText?.ToUpper();
 
                 if (btn.OrderStatus == DeliveryOrderStatus.New)
                 {

@@ -36,7 +36,7 @@ namespace CancelPlugin.App.Wpf.Helpers
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
-            if (e.Property == OrderStatusProperty && (DeliveryOrderStatus)e.NewValue != OrderStatus)
+            if (e.Property == OrderStatusProperty && AssociatedObject != null)
                 UpdateControl((DeliveryOrderStatus)e.NewValue);
         }
 

@@ -14,7 +14,7 @@ namespace CancelPlugin.App.Wpf.View {
             typeof(ObservableCollection<OrderDishDto>), typeof(DishListController),
             new PropertyMetadata(null,
                 (o, args) => {
-                    if (o is DishListController controller) {
+                    if (o is DishListController controller && args.NewValue != null) {
                         controller.DishList = (ObservableCollection<OrderDishDto>) args.NewValue;
                         controller.MaxHeightList = controller.DishList.Count * controller.HeightElement;
 
@@ -70,7 +70,7 @@ namespace CancelPlugin.App.Wpf.View {
             new PropertyMetadata(3, (o, args) => {
                 if (o is DishListController controller) {
                     controller.CountVisibilityElements = (int) args.NewValue;
-                    controller.ActualHeightList = controller.CountVisibilityElements * controller.HeightElement;
+                    controller.ActualHeightList = System.Math.Min(controller.CountVisibilityElements, controller.DishList?.Count ?? 0) * controller.HeightElement;
                 }
             })
         );
