@@ -18,8 +18,8 @@ namespace CancelPlugin.App.Wpf.View
 
         WidgetViewModel IViewFor<WidgetViewModel>.ViewModel
         {
-            get => (WidgetViewModel)GetValue(ViewModelProperty);
-            set => SetValue(ViewModelProperty, value);
+            get => ViewModel;
+            set => ViewModel = value;
         }
 
         object IViewFor.ViewModel

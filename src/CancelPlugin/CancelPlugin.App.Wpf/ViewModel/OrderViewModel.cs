@@ -147,6 +147,7 @@ namespace CancelPlugin.App.Wpf.ViewModel
                     StepTimeTransfer = model.StepTimeTransfer;
                     Status = model.Status;
                     TimeTransfer = model.TimeTransfer;
+                    CanExecute.OnNext(TimeTransfer != TimeSpan.Zero);
                 }).DisposeWith(_disposables);
 
             RxOrderHelper.UpdateOrderModel.Where(q => q.OrderId == Model.OrderId)

@@ -19,8 +19,8 @@ namespace CancelPlugin.App.Wpf.View {
         }
 
         WidgetSettingsViewModel IViewFor<WidgetSettingsViewModel>.ViewModel {
-            get { return (WidgetSettingsViewModel) GetValue(ViewModelProperty); }
-            set { SetValue(ViewModelProperty, value); }
+            get { return ViewModel; }
+            set { ViewModel = value; }
         }
 
         public static readonly DependencyProperty ViewModelProperty = DependencyProperty.Register("ViewModel",
