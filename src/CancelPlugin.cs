@@ -19,6 +19,7 @@ namespace CancelPlugin
 	{
 		private readonly CompositeDisposable _disposables;
 		private bool disposedValue;
+		private static Application _application;
 
 		public InitPlugin(CompositeDisposable disposables)
 		{
@@ -41,7 +42,7 @@ namespace CancelPlugin
 			{
 				var uiThread = new Thread(() =>
 				{
-					var app = new Application()
+					var app = _application = new Application()
 					{
 						ShutdownMode = ShutdownMode.OnExplicitShutdown
 					};
@@ -80,6 +81,7 @@ namespace CancelPlugin
 				if (disposing)
 				{
 					_disposables?.Dispose();
+					_application?.Dispatcher.Invoke(() => _application.Shutdown());
 				}
 
 				disposedValue = true;

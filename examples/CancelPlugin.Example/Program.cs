@@ -35,7 +35,7 @@ internal static class Program
         }
 
         plugin.Dispose();
-        // iiko Front завершает свой процесс; поток UI плагина не фоновый.
+        // iiko Front завершает свой процесс после выгрузки плагина.
         Environment.Exit(0);
     }
 
