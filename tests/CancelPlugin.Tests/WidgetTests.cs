@@ -3,6 +3,7 @@ using System.Linq;
 using CancelPlugin.App.Wpf.Helpers;
 using Resto.Front.Api.Data.Brd;
 using Resto.Front.Api.Data.Orders;
+using Resto.Front.Api.InMemory;
 using Xunit;
 
 namespace CancelPlugin.Tests
@@ -29,15 +30,19 @@ namespace CancelPlugin.Tests
             unconfirmed.DeliveryStatus = DeliveryStatus.Unconfirmed;
             var cancelled = Host.Order(12, 1, 60);
             cancelled.DeliveryStatus = DeliveryStatus.Cancelled;
+            var onKitchen = Host.Order(13, 1, 60);
+            ((OrderProductItem)onKitchen.Items[0]).Status = OrderItemStatus.Printed;
 
             Host.Front.AddOrder(created);
             Host.Front.AddOrder(unconfirmed);
             Host.Front.AddOrder(cancelled);
+            Host.Front.AddOrder(onKitchen);
             Host.Front.UpdateOrder(created);
 
             Assert.NotNull(Host.Card(created));
             Assert.NotNull(Host.Card(unconfirmed));
             Assert.Null(Host.Card(cancelled));
+            Assert.DoesNotContain(null, Host.Widget.OrderList.Items);
             Assert.Equal(5, Host.Widget.CountOrder);
             Assert.Equal(3, Host.Widget.NewOrdersCount);
 

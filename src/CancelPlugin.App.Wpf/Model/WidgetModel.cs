@@ -252,6 +252,9 @@ namespace CancelPlugin.App.Wpf.Model
                     {
                         var model = deliveryOrder.GetOrderCard(Settings);
 
+                        if (model is null)
+                            return;
+
                         OrderList.Add(model);
 
                         if (Settings.IsEnableSoundNotification)
