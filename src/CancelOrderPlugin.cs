@@ -14,11 +14,11 @@ namespace CancelPlugin
 
 		public CancelOrderPlugin()
 		{
-			ServiceProvider.AddSingleTone(Resto.Front.Api.PluginContext.Operations);
-			ServiceProvider.AddSingleTone(Resto.Front.Api.PluginContext.Notifications);
-			ServiceProvider.AddSingleTone(Resto.Front.Api.PluginContext.Integration);
-			ServiceProvider.AddSingleTone(Resto.Front.Api.PluginContext.Operations.GetCredentials());
-			ServiceProvider.AddSingleTone(PluginLogger.Create());
+			ServiceProvider.AddSingleton(Resto.Front.Api.PluginContext.Operations);
+			ServiceProvider.AddSingleton(Resto.Front.Api.PluginContext.Notifications);
+			ServiceProvider.AddSingleton(Resto.Front.Api.PluginContext.Integration);
+			ServiceProvider.AddSingleton(Resto.Front.Api.PluginContext.Operations.GetCredentials());
+			ServiceProvider.AddSingleton(PluginLogger.Create());
 			_initPlugin = new InitPlugin(new CompositeDisposable());
 		}
 

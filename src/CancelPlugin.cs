@@ -24,8 +24,8 @@ namespace CancelPlugin
 		public InitPlugin(CompositeDisposable disposables)
 		{
 			_disposables = disposables;
-			ServiceProvider.AddSingleTone<IWidgetSettingsModel, WidgetSettingsModel>();
-			ServiceProvider.AddSingleTone<IOrderService, OrderService>();
+			ServiceProvider.AddSingleton<IWidgetSettingsModel, WidgetSettingsModel>();
+			ServiceProvider.AddSingleton<IOrderService, OrderService>();
 
 			PluginContext.Initializing(ServiceProvider.Container);
 			_disposables.AddOperation<ButtonWidgetSettingsHandler>(PluginContext.Logger);

@@ -51,13 +51,13 @@ namespace CancelPlugin.Tests
             ((OrderProductItem)Printed.Items[0]).Status = OrderItemStatus.Printed;
             Front.Orders.AddRange(new[] { Fresh, Bill, Closed, Overdue, Printed });
 
-            ServiceProvider.AddSingleTone(Resto.Front.Api.PluginContext.Operations);
-            ServiceProvider.AddSingleTone(Resto.Front.Api.PluginContext.Notifications);
-            ServiceProvider.AddSingleTone(Resto.Front.Api.PluginContext.Integration);
-            ServiceProvider.AddSingleTone(Front.GetCredentials());
-            ServiceProvider.AddSingleTone<Serilog.ILogger>(new Serilog.LoggerConfiguration().WriteTo.Sink(Log).CreateLogger());
-            ServiceProvider.AddSingleTone<IWidgetSettingsModel, WidgetSettingsModel>();
-            ServiceProvider.AddSingleTone<IOrderService, OrderService>();
+            ServiceProvider.AddSingleton(Resto.Front.Api.PluginContext.Operations);
+            ServiceProvider.AddSingleton(Resto.Front.Api.PluginContext.Notifications);
+            ServiceProvider.AddSingleton(Resto.Front.Api.PluginContext.Integration);
+            ServiceProvider.AddSingleton(Front.GetCredentials());
+            ServiceProvider.AddSingleton<Serilog.ILogger>(new Serilog.LoggerConfiguration().WriteTo.Sink(Log).CreateLogger());
+            ServiceProvider.AddSingleton<IWidgetSettingsModel, WidgetSettingsModel>();
+            ServiceProvider.AddSingleton<IOrderService, OrderService>();
             PluginContext.Initializing(ServiceProvider.Container);
             return new WidgetModel();
         }

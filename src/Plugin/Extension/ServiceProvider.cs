@@ -22,13 +22,13 @@ namespace Plugin.Extension
         /// <summary>
         /// Зарегистрировать единственный экземпляр <typeparamref name="TImplementation"/> как <typeparamref name="TInterface"/>.
         /// </summary>
-        public static void AddSingleTone<TInterface, TImplementation>() where TImplementation : TInterface
+        public static void AddSingleton<TInterface, TImplementation>() where TImplementation : TInterface
             => Builder.RegisterType<TImplementation>().As<TInterface>().SingleInstance();
 
         /// <summary>
         /// Зарегистрировать готовый экземпляр как <typeparamref name="TInterface"/>.
         /// </summary>
-        public static void AddSingleTone<TInterface>(TInterface instance) where TInterface : class
+        public static void AddSingleton<TInterface>(TInterface instance) where TInterface : class
             => Builder.RegisterInstance(instance).As<TInterface>();
     }
 }

@@ -11,14 +11,14 @@ namespace CancelPlugin.App.Wpf.Extension
         /// <summary>
         /// Проверить наличие слова в массиве.
         /// </summary>
-        /// <param name="origenArrayStr">Разделяемый массив;</param>
+        /// <param name="originArrayStr">Разделяемый массив;</param>
         /// <param name="charSplit">Разделяющий символ;</param>
         /// <param name="containsStr">Проверяемое слово.</param>
         /// <returns>true - найдено / false - не найдено.</returns>
-        public static bool Contains(this string origenArrayStr, char charSplit, string containsStr)
+        public static bool Contains(this string originArrayStr, char charSplit, string containsStr)
         {
-            if (string.IsNullOrEmpty(origenArrayStr) || string.IsNullOrEmpty(containsStr)) return false;
-            var split = origenArrayStr.ToLower().Split(charSplit).ToList();
+            if (string.IsNullOrEmpty(originArrayStr) || string.IsNullOrEmpty(containsStr)) return false;
+            var split = originArrayStr.ToLower().Split(charSplit).ToList();
             return split.Contains(containsStr.ToLower());
         }
     }

@@ -14,7 +14,7 @@ namespace CancelPlugin.App.Wpf.View
 	{
 		private void InputEvent(object sender, MouseButtonEventArgs e)
 		{
-			ViewModel.InpudComment();
+			ViewModel.InputComment();
 		}
 
 		public CauseCommentView()

@@ -56,7 +56,7 @@ namespace CancelPlugin.App.Wpf.ViewModel
                 .DisposeWith(_disposable);
         }
 
-        public void InpudComment()
+        public void InputComment()
         {
             RxWindowHelper.WidgetOpenStatus.OnNext(false);
             Application.Current.Dispatcher.Invoke(() =>

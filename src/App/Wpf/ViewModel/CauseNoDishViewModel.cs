@@ -92,14 +92,14 @@ namespace CancelPlugin.App.Wpf.ViewModel
 
         private string GetCauseComment()
         {
-            var dishsid = new
+            var dishIds = new
             {
                 DishId = _order.DishList.Where(q => q.IsCheckedDish).Select(s => s.PositionId).ToArray()
             };
 
             return _cause.IsVirtual
-                ? "Нет блюда " + JsonConvert.SerializeObject(dishsid)
-                : JsonConvert.SerializeObject(dishsid);
+                ? "Нет блюда " + JsonConvert.SerializeObject(dishIds)
+                : JsonConvert.SerializeObject(dishIds);
         }
 
 

@@ -7,19 +7,19 @@ namespace CancelPlugin.App.Wpf.Helpers
     /// <summary>
     /// Поведение изменения содержимого кнопки.
     /// </summary>
-    public class ButtonContetnBehavior : Behavior<Button>
+    public class ButtonContentBehavior : Behavior<Button>
     {
         /// <summary>
         /// Первый элемент.
         /// </summary>
         public static readonly DependencyProperty FirstValueProperty =
-            DependencyProperty.Register("FirstValue", typeof(string), typeof(ButtonContetnBehavior), new PropertyMetadata(string.Empty));
+            DependencyProperty.Register("FirstValue", typeof(string), typeof(ButtonContentBehavior), new PropertyMetadata(string.Empty));
         
         /// <summary>
         /// Второй элемент.
         /// </summary>
         public static readonly DependencyProperty SecondValueProperty =
-            DependencyProperty.Register("SecondValue", typeof(string), typeof(ButtonContetnBehavior), new PropertyMetadata(string.Empty));
+            DependencyProperty.Register("SecondValue", typeof(string), typeof(ButtonContentBehavior), new PropertyMetadata(string.Empty));
 
         /// <summary>
         /// Первый элемент.
