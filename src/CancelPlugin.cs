@@ -11,7 +11,6 @@ using CancelPlugin.App.Wpf.View;
 using Plugin.Extension;
 using Resto.Front.Api;
 using Application = System.Windows.Application;
-using CompositeDisposableExtension = Plugin.Extension.CompositeDisposableExtension;
 
 namespace CancelPlugin
 {
@@ -67,11 +66,11 @@ namespace CancelPlugin
 
 		private void StartWidget()
 		{
-			Application.Current.Dispatcher.Invoke((Action)(() =>
+			Application.Current.Dispatcher.Invoke(() =>
 			{
 				var widget = new WidgetView();
 				widget.Show();
-			}));
+			});
 		}
 
 		protected virtual void Dispose(bool disposing)

@@ -44,13 +44,13 @@ namespace CancelPlugin.App.Handlers.IikoIntegration
         /// <param name="vm">view Manager + Receipt printer.</param>
         private void ShowWidgetSettings((IViewManager viewManager, IReceiptPrinter receiptPrinter) vm)
         {
-            if (vm.Item1.ShowCheckPermissionPopup("B_ADM", true) is null) return;
+            if (vm.viewManager.ShowCheckPermissionPopup("B_ADM", true) is null) return;
 
             try
             {
                 System.Windows.Application.Current.Dispatcher.Invoke(() =>
                 {
-                    var widSettingsView = new WidgetSettingsView(vm.Item1);
+                    var widSettingsView = new WidgetSettingsView(vm.viewManager);
                     widSettingsView.ShowDialog();
                 });
             }

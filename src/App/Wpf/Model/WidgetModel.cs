@@ -27,8 +27,7 @@ namespace CancelPlugin.App.Wpf.Model
         #region private
 
         private static readonly CancellationTokenSource CancellationTokenSource = new CancellationTokenSource();
-        private readonly System.Reactive.Disposables.CompositeDisposable _disposable
-            = new System.Reactive.Disposables.CompositeDisposable();
+        private readonly CompositeDisposable _disposable = new CompositeDisposable();
 
         private readonly CancellationToken _cancellationToken = CancellationTokenSource.Token;
 
@@ -77,15 +76,15 @@ namespace CancelPlugin.App.Wpf.Model
                 .Subscribe(ChangeOrders)
                 .DisposeWith(_disposable);
 
-            RxOrderHelper.CancelOrder.Subscribe((CancelOrder))
+            RxOrderHelper.CancelOrder.Subscribe(CancelOrder)
                 .DisposeWith(_disposable);
 
-            RxOrderHelper.ConfirmOrder.Subscribe((ConfirmOrder))
+            RxOrderHelper.ConfirmOrder.Subscribe(ConfirmOrder)
                 .DisposeWith(_disposable);
 
             Initialize();
 
-            var task = Task.Run(() => WorkerObserveDeliveryOrders(_cancellationToken), _cancellationToken);
+            Task.Run(() => WorkerObserveDeliveryOrders(_cancellationToken), _cancellationToken);
         }
 
         private void ConfirmOrder(Guid orderId)

@@ -68,12 +68,8 @@ namespace CancelPlugin.App.Wpf.ViewModel
                     this.WhenAnyValue(x => x.HostScreen.Router.NavigationStack.Count).Select(c => c > 0))
                 .DisposeWith(_disposable);
 
-            Action cancelCause = CancelOrder;
-            var myTest = DishList.ToObservableChangeSet();
-            Func<OrderDishDto, IObservable<bool>> isCheckedChanged = x =>
-                x.WhenAnyValue(item => item.IsCheckedDish);
             _cancelOrder = ReactiveCommand.Create(
-                      cancelCause, myTest.AutoRefreshOnObservable(isCheckedChanged)
+                      CancelOrder, DishList.ToObservableChangeSet().AutoRefreshOnObservable(x => x.WhenAnyValue(item => item.IsCheckedDish))
                     .ToCollection().Select(x => x.Any(item => item.IsCheckedDish))).DisposeWith(_disposable);
 
         }
