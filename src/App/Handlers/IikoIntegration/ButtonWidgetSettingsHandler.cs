@@ -85,7 +85,7 @@ namespace CancelPlugin.App.Handlers.IikoIntegration
         }
 
         /// <summary>
-        /// Диструктор.
+        /// Деструктор.
         /// </summary>
         ~ButtonWidgetSettingsHandler()
         {

@@ -41,7 +41,7 @@ namespace CancelPlugin.App.Wpf.Extension
         }
 
         /// <summary>
-        /// Получить статус заказа.
+        /// Получить тип заказа.
         /// </summary>
         /// <param name="order">Обрабатываемый заказ.</param>
         /// <returns>"Доставка"/"Предзаказ"</returns>

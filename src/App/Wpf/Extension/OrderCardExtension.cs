@@ -40,7 +40,7 @@ namespace CancelPlugin.App.Wpf.Extension
         }
 
         /// <summary>
-        /// Изменить время перехода.
+        /// Изменить время переноса доставки.
         /// </summary>
         /// <param name="order">Заказ.</param>
         /// <param name="minutes">Количество минут.</param>
@@ -52,7 +52,7 @@ namespace CancelPlugin.App.Wpf.Extension
         }
         
         /// <summary>
-        /// Изменить время перехода.
+        /// Изменить время переноса доставки.
         /// </summary>
         /// <param name="sourceTime">Исходное время.</param>
         /// <param name="minutes">Количество минут.</param>

@@ -24,7 +24,7 @@ namespace CancelPlugin.App.Wpf.Interface
         string Comment { get; set; }
 
         /// <summary>
-        /// Резолвер.
+        /// Экран карточки заказа, в котором идёт навигация.
         /// </summary>
         IScreen Screen { get; set; }
         

@@ -62,7 +62,7 @@ namespace CancelPlugin.App.Wpf.Interface
         TimeSpan Duration { get; set; }
 
         /// <summary>
-        /// Шаг времени перехода.
+        /// Шаг переноса времени доставки, минут.
         /// </summary>
         int StepTimeTransfer { get; set; }
 
@@ -77,7 +77,7 @@ namespace CancelPlugin.App.Wpf.Interface
         ObservableCollection<OrderDishDto> DishList { get; set; }
         
         /// <summary>
-        /// Время перехода.
+        /// На сколько перенесено время доставки.
         /// </summary>
         TimeSpan TimeTransfer { get; set; }
         
